@@ -12,8 +12,9 @@ namespace Sysato.Module.WeixinMP.WebConsole.Extensions
     public static class ServiceDependencyExtensions
     {
         /// <summary>
-        /// Registers the search database, permissions and navigation for this module against the
-        /// given DbContext type, and returns the original builder so calls can chain.
+        /// Registers the search database, repository, client factory, permissions and navigation
+        /// for this module against the given DbContext type, and returns the original builder so
+        /// calls can chain.
         /// </summary>
         public static ISysatoWebConsoleBuilder AddWeixinMPWebConsoleModule<TDbcontext>(this ISysatoWebConsoleBuilder builder,
             Action<ISysatoWebConsoleWeixinMPBuilder>? build = null)
@@ -29,9 +30,12 @@ namespace Sysato.Module.WeixinMP.WebConsole.Extensions
 
             var services = sysatoWxbsmBuilder.Services;
 
-            // TryAdd keeps an IWeixinMPSearchDb the callback or host already registered; the other
-            // two use Add because several providers from different modules coexist.
+            // TryAdd keeps a search db, repository or client factory that the callback or host
+            // already registered; the other two use Add because several providers from different
+            // modules coexist.
             services.TryAddScoped(typeof(IWeixinMPSearchDb), typeof(WeixinMpSearchDb<TDbcontext>));
+            services.TryAddScoped(typeof(IWeixinMPRepository), typeof(WeixinMPRepository<TDbcontext>));
+            services.TryAddScoped<IWeixinMPClientFactory, WeixinMPClientFactory>();
 
             services.AddScoped<IPermissionProvider, WeixinMPPermissionProvider>();
             services.AddScoped<IDynamicMenuBuilder, WeixinMPDynamicMenuBuilder>();

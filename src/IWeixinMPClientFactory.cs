@@ -1,0 +1,9 @@
+using Moonlit.WeixinMP;
+
+namespace Sysato.Module.WeixinMP
+{
+    public interface IWeixinMPClientFactory
+    {
+        WeixinMPClient GetByAccountId(long wxmpAccountId);
+    }
+}
