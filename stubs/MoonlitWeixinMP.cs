@@ -83,7 +83,10 @@ namespace Moonlit.WeixinMP
 
         public Task MenuDelete()
         {
-            File.Delete(_menuFile);
+            if (File.Exists(_menuFile))
+            {
+                File.Delete(_menuFile);
+            }
             return Task.CompletedTask;
         }
     }
