@@ -18,14 +18,11 @@ namespace Sysato.Module.WeixinMP.WebConsole.Controllers
     [WebConsoleController]
     public class WxmpAccountController : ControllerBase
     {
-        /// <summary>
-        /// Named for accounts, but this is the module's general repository.
-        /// </summary>
-        private readonly IWeixinMPRepository _wxMpAccountRepo;
+        private readonly IWeixinMPRepository _repo;
         private readonly IUnitOfWork _uow;
-        public WxmpAccountController(IWeixinMPRepository wxMpAccountRepo, IUnitOfWork uow)
+        public WxmpAccountController(IWeixinMPRepository repo, IUnitOfWork uow)
         {
-            _wxMpAccountRepo = wxMpAccountRepo;
+            _repo = repo;
             _uow = uow;
         }
 
@@ -37,7 +34,7 @@ namespace Sysato.Module.WeixinMP.WebConsole.Controllers
         [SysatoActionAuthorize("manage")]
         public virtual async Task Edit(long id, WxmpAccountCreateOrUpdateInput req)
         {
-            var model = _wxMpAccountRepo.Query<WxmpAccount>().ById(id);
+            var model = _repo.Query<WxmpAccount>().ById(id);
             model.Name = req.Name;
             model.AppId = req.AppId;
             model.Secret = req.Secret;
@@ -79,7 +76,7 @@ namespace Sysato.Module.WeixinMP.WebConsole.Controllers
             model.AccessToken = req.AccessToken;
             model.AccessTokenExpireAt = req.AccessTokenExpireAt;
             model.IsEnabled = req.IsEnabled;
-            _wxMpAccountRepo.Add(model);
+            _repo.Add(model);
             await _uow.CommitAsync();
         }
 
@@ -88,7 +85,7 @@ namespace Sysato.Module.WeixinMP.WebConsole.Controllers
         public async Task Enable(long id)
         {
             // Toggles only the enabled flag and leaves the rest untouched.
-            _wxMpAccountRepo.Query<WxmpAccount>().ById(id).IsEnabled = true;
+            _repo.Query<WxmpAccount>().ById(id).IsEnabled = true;
             await _uow.CommitAsync();
         }
 
@@ -96,7 +93,7 @@ namespace Sysato.Module.WeixinMP.WebConsole.Controllers
         [SysatoActionAuthorize("manage")]
         public async Task Disable(long id)
         {
-            _wxMpAccountRepo.Query<WxmpAccount>().ById(id).IsEnabled = false;
+            _repo.Query<WxmpAccount>().ById(id).IsEnabled = false;
             await _uow.CommitAsync();
         }
     }
