@@ -16,25 +16,25 @@ namespace Sysato.Module.WeixinMP.WebConsole.Extensions
         /// for this module against the given DbContext type, and returns the original builder so
         /// calls can chain.
         /// </summary>
-        public static ISysatoWebConsoleBuilder AddWeixinMPWebConsoleModule<TDbcontext>(this ISysatoWebConsoleBuilder builder,
+        public static ISysatoWebConsoleBuilder AddWeixinMPWebConsoleModule<TDbContext>(this ISysatoWebConsoleBuilder builder,
             Action<ISysatoWebConsoleWeixinMPBuilder>? build = null)
-            where TDbcontext : DbContext
+            where TDbContext : DbContext
         {
-            var sysatoWxbsmBuilder = new SysatoWebConsoleWeixinMpBuilder(builder);
+            var weixinMPBuilder = new SysatoWebConsoleWeixinMpBuilder(builder);
             // The optional callback runs before the defaults, so anything it registers comes
             // first.
             if (build != null)
             {
-                build(sysatoWxbsmBuilder);
+                build(weixinMPBuilder);
             }
 
-            var services = sysatoWxbsmBuilder.Services;
+            var services = weixinMPBuilder.Services;
 
             // TryAdd keeps a search db, repository or client factory that the callback or host
             // already registered; the other two use Add because several providers from different
             // modules coexist.
-            services.TryAddScoped(typeof(IWeixinMPSearchDb), typeof(WeixinMpSearchDb<TDbcontext>));
-            services.TryAddScoped(typeof(IWeixinMPRepository), typeof(WeixinMPRepository<TDbcontext>));
+            services.TryAddScoped(typeof(IWeixinMPSearchDb), typeof(WeixinMpSearchDb<TDbContext>));
+            services.TryAddScoped(typeof(IWeixinMPRepository), typeof(WeixinMPRepository<TDbContext>));
             services.TryAddScoped<IWeixinMPClientFactory, WeixinMPClientFactory>();
 
             services.AddScoped<IPermissionProvider, WeixinMPPermissionProvider>();
