@@ -167,8 +167,8 @@ namespace Sysato.Module.WeixinMP.WebConsole.Controllers
                 {
                     // FromValue is expected to throw if the stored Type matches no
                     // WxmpMenuItemType.
-                    var childrenMenu = Enumeration.FromValue<WxmpMenuItemType>(weixinMpMenu.Type);
-                    menu.AddMenuItem(childrenMenu.CreateMenuItem(weixinMpMenu));
+                    var menuItemType = Enumeration.FromValue<WxmpMenuItemType>(weixinMpMenu.Type);
+                    menu.AddMenuItem(menuItemType.CreateMenuItem(weixinMpMenu));
                 }
                 else
                 {
@@ -176,8 +176,8 @@ namespace Sysato.Module.WeixinMP.WebConsole.Controllers
                     foreach (var childMenu in children)
                     {
 
-                        var childrenMenu = Enumeration.FromValue<WxmpMenuItemType>(childMenu.Type);
-                        parentMenu.AddMenuItem(childrenMenu.CreateMenuItem(childMenu));
+                        var menuItemType = Enumeration.FromValue<WxmpMenuItemType>(childMenu.Type);
+                        parentMenu.AddMenuItem(menuItemType.CreateMenuItem(childMenu));
                     }
                     menu.AddMenuItem(parentMenu);
                 }
