@@ -1,4 +1,5 @@
 using Sysato.AspNetCore.WebConsole.DynamicMenu;
+using System.Collections.Generic;
 
 namespace Sysato.Module.WeixinMP.WebConsole.SysatoImpl
 {
@@ -15,7 +16,7 @@ namespace Sysato.Module.WeixinMP.WebConsole.SysatoImpl
                path: "/weixinmp",
                text: "微信公众号",
                icon: "icon-menu_weixinmp",
-               menuChildren: new System.Collections.Generic.List<DynamicMenuData>
+               menuChildren: new List<DynamicMenuData>
                {
                   new DynamicMenuData("WeixinMPAccount","/weixinmp/account","公众号账号","icon-menu_weixinmp_autoreply","/weixinmp/account"),
                   new DynamicMenuData("WeixinMPSubscriptionEvent","/weixinmp/subscriptionevent","公众号事件管理","icon-menu_weixinmp_subscriptionevent","/weixinmp/subscriptionevent"),
